@@ -1,0 +1,10 @@
+namespace UnityEngine.UI.Extensions.Examples
+{
+    /// <summary>
+    /// Data for one cell: the text it displays.
+    /// </summary>
+    public class Example01CellDto
+    {
+        public string Message;
+    }
+}
