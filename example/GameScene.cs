@@ -11,6 +11,11 @@ public static partial class Scenes
         Add<Camera>(camera).orthographicSize = 5;
         Add<Animator>(camera);
         Add<UnityEngine.EventSystems.EventSystem>(Make("EventSystem"));
+        GameObject background = Make("BG");
+        Sprite(background, 40, 20);
+        TargetFollower follower = Add<TargetFollower>(background);
+        Set(follower, "target", camera.transform);
+        Set(follower, "keepOffset", true);
 
         GameController game = Add<GameController>(Make("GameController"));
         Set(game, "AMAZON", false);
@@ -38,11 +43,6 @@ public static partial class Scenes
         Add<ParticleSystem>(windLeaves);
         Add<Renderer>(windLeaves);
         Add<ParticlesFix>(windLeaves).sortingOrder = 5;
-        GameObject background = Make("BG");
-        Sprite(background, 40, 20);
-        TargetFollower follower = Add<TargetFollower>(background);
-        Set(follower, "target", camera.transform);
-        Set(follower, "keepOffset", true);
         GameObject particles = Make("EnvironmentParticles");
         Add<ParticleSystem>(Make("Night", particles.transform));
         Add<ParticleSystem>(Make("Day", particles.transform));

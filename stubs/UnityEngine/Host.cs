@@ -108,7 +108,6 @@ namespace UnityEngine
 
         static void Deactivate(GameObject go)
         {
-            if (!go.activeSelf) return;
             foreach (Component c in go.components.ToArray())
             {
                 if (!(c is MonoBehaviour b)) continue;
@@ -119,7 +118,10 @@ namespace UnityEngine
                     Send(b, "OnDisable");
                 }
             }
-            foreach (Transform child in go.transform.children.ToArray()) Deactivate(child.gameObject);
+            foreach (Transform child in go.transform.children.ToArray())
+            {
+                if (child.gameObject.activeSelf) Deactivate(child.gameObject);
+            }
         }
 
         internal static void ActivationChanged(GameObject go, bool wasActive)
