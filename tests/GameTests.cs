@@ -382,7 +382,7 @@ public class GameTests : IDisposable
         Assert.Contains("interstitial paused", Output(Fall));
         Host.Wait(600);
         Click("Canvas/GameOverPanel/Window/RetryButton");
-        Assert.Contains("Ad shown: interstitial", Output(Fall));
+        Assert.Contains("Ad shown: InterstitialAd", Output(Fall));
         Click("Canvas/GameOverPanel/Window/HomeButton");
         Click("Canvas/StartPanel/NoAdsButton");
         Assert.True(Active("Canvas/NoAdsPanel/MainWindow"));
@@ -394,7 +394,7 @@ public class GameTests : IDisposable
         Launch();
         Click("Canvas/StartPanel/NoAdsButton");
         string shown = Output(() => Click("Canvas/NoAdsPanel/MainWindow/WatchButton"));
-        Assert.Contains("Ad shown: rewarded video", shown);
+        Assert.Contains("Ad shown: RewardBasedVideoAd", shown);
         Assert.True(Active("Canvas/NoAdsPanel/TimerWindow"));
         Assert.Equal("9:59", Text("Canvas/NoAdsPanel/TimerWindow/Timer"));
     }
@@ -408,14 +408,14 @@ public class GameTests : IDisposable
         Click("Canvas/GameOverPanel/Window/RetryButton");
         Host.Wait(60);
         string shown = Output(Fall);
-        Assert.Contains("Ad shown: interstitial", shown);
+        Assert.Contains("Ad shown: InterstitialAd", shown);
         Assert.Contains("Getting new interstitial request", shown);
         Assert.Contains("interstitial paused", Output(() => Click("Canvas/GameOverPanel/Window/HomeButton")));
         Host.Wait(61);
         Click("Canvas/StartPanel/StartButton");
         Host.Wait(3);
         Host.Escape();
-        Assert.Contains("Ad shown: interstitial", Output(Host.Escape));
+        Assert.Contains("Ad shown: InterstitialAd", Output(Host.Escape));
     }
 
     [Fact]

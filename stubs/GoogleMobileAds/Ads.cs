@@ -36,17 +36,16 @@ namespace GoogleMobileAds.Api
         public string Message { get; set; }
     }
 
-    public class InterstitialAd
+    /// <summary>What both ads do: a load succeeds at once; a shown ad is closed and no longer loaded.</summary>
+    public abstract class Ad
     {
-        readonly string adUnitId;
+        protected string adUnitId;
         bool loaded;
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdClosed;
 
-        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
-
-        public void LoadAd(AdRequest request)
+        protected void Load()
         {
             loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
@@ -58,24 +57,29 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             loaded = false;
-            Debug.Log("Ad shown: interstitial " + adUnitId);
+            Debug.Log("Ad shown: " + GetType().Name + " " + adUnitId);
+            Shown();
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
+
+        protected virtual void Shown() { }
 
         public void Destroy() { loaded = false; }
     }
 
-    public class RewardBasedVideoAd
+    public class InterstitialAd : Ad
+    {
+        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
+
+        public void LoadAd(AdRequest request) { Load(); }
+    }
+
+    public class RewardBasedVideoAd : Ad
     {
         static RewardBasedVideoAd instance;
         static RewardBasedVideoAd() { Host.Cleared += () => instance = null; }
         public static RewardBasedVideoAd Instance { get { return instance ?? (instance = new RewardBasedVideoAd()); } }
 
-        string adUnitId;
-        bool loaded;
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<Reward> OnAdRewarded;
 
         RewardBasedVideoAd() { }
@@ -83,20 +87,10 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request, string adUnitId)
         {
             this.adUnitId = adUnitId;
-            loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            Load();
         }
 
-        public bool IsLoaded() { return loaded; }
-
-        public void Show()
-        {
-            if (!loaded) return;
-            loaded = false;
-            Debug.Log("Ad shown: rewarded video " + adUnitId);
-            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
-        }
+        protected override void Shown() { OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 }); }
     }
 
     public class BannerView
