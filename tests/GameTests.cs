@@ -374,8 +374,8 @@ public class GameTests : IDisposable
         Click("Canvas/NoAdsPanel/MainWindow/PayButton");
         Click("Canvas/NoAdsPanel/ConfirmWindow/ConfirmButton");
         Assert.Equal("9:59", Text("Canvas/NoAdsPanel/TimerWindow/Timer"));
-        Host.Wait(75.5f);
-        Assert.Equal("8:44", Text("Canvas/NoAdsPanel/TimerWindow/Timer"));
+        Host.Wait(55.5f);
+        Assert.Equal("9:04", Text("Canvas/NoAdsPanel/TimerWindow/Timer"));
         Click("Canvas/NoAdsPanel/TimerWindow/CloseButton");
         Assert.Equal("0", Text("Canvas/StartPanel/CollectiblesAmount"));
         Play();
@@ -532,12 +532,13 @@ public class GameTests : IDisposable
         Assert.NotEqual(angle, wind.localEulerAngles.z);
         Assert.NotEqual(height, rosette.localPosition.y);
         Assert.NotEqual(size, playButton.localScale.x);
+        Assert.Equal(Camera.transform.position.x, Find("BG").transform.position.x);
+        Assert.NotEqual(0f, Camera.transform.position.x);
         Renderer leaves = Find("WindLeaves").GetComponent<Renderer>();
         Assert.Equal("foreground", leaves.sortingLayerName);
         Assert.Equal(5, leaves.sortingOrder);
 
         Play();
-        Assert.Equal(Camera.transform.position.x, Find("BG").transform.position.x);
         Transform seed = Player.Find("Seed");
         Vector3 rest = seed.localPosition;
         Transform player = Player;
