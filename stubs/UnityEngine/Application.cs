@@ -9,8 +9,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static float deltaTimeField;
-        public static float deltaTime => deltaTimeField;
+        public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float timeScale { get; set; } = 1f;
     }

@@ -151,37 +151,26 @@ namespace UnityEngine
             new AudioClip { name = name, length = (float)lengthSamples / frequency };
     }
 
-    /// <summary>Plays nothing: it keeps whether a clip is playing, for the clip's length unless it loops.</summary>
+    /// <summary>Plays nothing: a clip counts as playing for its length, or until Stop when it loops.</summary>
     public class AudioSource : Behaviour
     {
-        static readonly List<AudioSource> playing = new List<AudioSource>();
         public AudioClip clip;
         public bool mute, loop;
         float volumeField = 1f, endTime;
+        bool started;
 
         public float volume { get => volumeField; set => volumeField = Mathf.Clamp01(value); }
-        public bool isPlaying { get; private set; }
+        public bool isPlaying => started && (loop || Time.time < endTime);
 
         public void Play() => PlayDelayed(0f);
         public void PlayOneShot(AudioClip oneShot) => Begin(0f, oneShot);
         public void PlayDelayed(float delay) => Begin(delay, clip);
-        public void Stop() => isPlaying = false;
+        public void Stop() => started = false;
 
         void Begin(float delay, AudioClip played)
         {
-            isPlaying = true;
+            started = true;
             endTime = Time.time + delay + (played != null ? played.length : 0f);
-            if (!playing.Contains(this)) playing.Add(this);
-        }
-
-        internal static void Tick()
-        {
-            foreach (AudioSource s in playing.ToArray())
-            {
-                if (s.isPlaying && (s.loop || Time.time < s.endTime)) continue;
-                s.isPlaying = false;
-                playing.Remove(s);
-            }
         }
     }
 

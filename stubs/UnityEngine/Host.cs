@@ -112,11 +112,7 @@ namespace UnityEngine
             {
                 if (!(c is MonoBehaviour b)) continue;
                 coroutines.ForEach(r => { if (r.owner == b) r.done = true; });
-                if (b.enableSent)
-                {
-                    b.enableSent = false;
-                    Send(b, "OnDisable");
-                }
+                Disable(b);
             }
             foreach (Transform child in go.transform.children.ToArray())
             {
@@ -135,11 +131,15 @@ namespace UnityEngine
         {
             if (!started || !b.gameObject.inScene || !b.gameObject.activeInHierarchy) return;
             if (b.enabled) Activate(b);
-            else if (b.enableSent)
-            {
-                b.enableSent = false;
-                Send(b, "OnDisable");
-            }
+            else Disable(b);
+        }
+
+        /// <summary>OnDisable, once for each OnEnable.</summary>
+        static void Disable(MonoBehaviour b)
+        {
+            if (!b.enableSent) return;
+            b.enableSent = false;
+            Send(b, "OnDisable");
         }
 
         static bool Running(MonoBehaviour b) => b.enabled && b.gameObject.inScene && b.gameObject.activeInHierarchy;
@@ -237,8 +237,8 @@ namespace UnityEngine
             for (int i = 0; i < frames && !HasQuit; i++)
             {
                 frame++;
-                Time.deltaTimeField = FrameTime * Time.timeScale;
-                Time.time += Time.deltaTimeField;
+                Time.deltaTime = FrameTime * Time.timeScale;
+                Time.time += Time.deltaTime;
                 mouseDown = pressQueued;
                 mouseUp = releaseQueued;
                 escape = escapeQueued;
@@ -250,7 +250,6 @@ namespace UnityEngine
                 Broadcast("Update");
                 ResumeCoroutines(false);
                 ResumeCoroutines(true);
-                AudioSource.Tick();
             }
         }
 
