@@ -93,6 +93,7 @@ public class AdsManager : MonoBehaviour
         {
             if (interstitialFailedToLoad)
             {
+                interstitialFailedToLoad = false;
                 DestroyInterstitial();
                 interstitial = RequestInterstitial();
             }
@@ -195,6 +196,7 @@ public class AdsManager : MonoBehaviour
             // Retries only after a reported failure. Otherwise the pending load is left to finish.
             if (rewardFailedToLoad)
             {
+                rewardFailedToLoad = false;
                 RequestRewardBasedVideo();
             }
             else

@@ -44,7 +44,11 @@ public class FlyingAwayObject : MonoBehaviour {
         // Impulse of 9 to 11 along the tilted up direction, tilt set just above within plus or
         // minus 20 degrees.
         rb.AddForce(transform.up * (BASE_FORCE_TO_ADD + Random.Range(0f, 2f)), ForceMode2D.Impulse);
-        // Ensures the object returns after five seconds even if Stop is never called.
+        // Ensures the object returns after five seconds even if Stop is never called. A timer from
+        // an earlier Play is dropped, so it can't cut this flight short.
+        if (autoStopCoroutine != null) {
+            StopCoroutine(autoStopCoroutine);
+        }
         autoStopCoroutine = StartCoroutine(AutoStop());
         animator.enabled = true;
     }

@@ -419,6 +419,8 @@ public class GameController : MonoBehaviour {
         playerFlyUp = false;
         playerFlyDown = false;
         canFly = true;
+        playerMovingToCenter = false;
+        environmentMoving = false;
 
         dead = false;
         gameOver = false;

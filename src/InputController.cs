@@ -56,6 +56,12 @@ public class InputController
             _inputDown = Input.GetTouch(0).phase == TouchPhase.Began;
             _inputOnGUI = (Input.GetTouch(0).phase == TouchPhase.Began) && EventSystem.current.IsPointerOverGameObject(pointerID) && EventSystem.current.currentSelectedGameObject;
         }
+        else
+        {
+            _inputUp = false;
+            _inputDown = false;
+            _inputOnGUI = false;
+        }
     }
 
     public bool isEscape()

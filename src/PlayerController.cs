@@ -40,6 +40,7 @@ public class PlayerController : MonoBehaviour
     private Renderer[] renderers;
     private Collider[] colliders;
     private FlyingAwayObject[] flyingAwayObjects;
+    private Coroutine showCustomizationCoroutine;
 
 	void Awake ()
     {
@@ -93,7 +94,7 @@ public class PlayerController : MonoBehaviour
             showParticles.Stop(true);
             showParticles.Play(true);
             // The elements swap at half the burst duration, e.g. a 2 s burst swaps them at 1 s.
-            StartCoroutine(ShowCustomizationElementsWithDelay(showParticlesMainModule.duration * 0.5f));
+            showCustomizationCoroutine = StartCoroutine(ShowCustomizationElementsWithDelay(showParticlesMainModule.duration * 0.5f));
         }
     }
 
@@ -116,10 +117,16 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Exact inverse of ShowCustomizationElements.
+    /// Exact inverse of ShowCustomizationElements. A delayed show still pending is stopped, so it
+    /// can't undo the hide.
     /// </summary>
     public void HideCustomization()
     {
+        if (showCustomizationCoroutine != null)
+        {
+            StopCoroutine(showCustomizationCoroutine);
+        }
+
         if (customizationElementsToShow != null)
         {
             for (int i = 0; i < customizationElementsToShow.Length; i++)

@@ -116,8 +116,10 @@ public class SoundManager : MonoBehaviour {
 		AudioSource music = musicContainer[audioName];
 
 		music.loop   = loop;
-		// Resets full volume in case an earlier fade left it lower.
+		// Resets full volume in case an earlier fade left it lower, and drops a fade-out still
+		// running on it.
 		music.volume = 1f;
+		fadeOutList.RemoveAll(fade => fade.audioSourceRef == music);
 
 		currentMusic = audioName;
 		music.Play();
@@ -163,11 +165,14 @@ public class SoundManager : MonoBehaviour {
 		if (fadeIn) {
 			// Starts silent before Play so the fade is heard from zero.
 			fadeStruct.audioSourceRef.volume = 0;
+			// An opposite fade still running on the same track would cancel this one out.
+			fadeOutList.RemoveAll(fade => fade.audioSourceRef == music);
 
 			currentMusic = audioName;
 			fadeStruct.audioSourceRef.Play();
 			fadeInList.Add(fadeStruct);
 		} else {
+			fadeInList.RemoveAll(fade => fade.audioSourceRef == music);
 			fadeOutList.Add(fadeStruct);
 		}
 	}

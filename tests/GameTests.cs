@@ -113,6 +113,25 @@ public class GameTests : IDisposable
     }
 
     [Fact]
+    public void Music_PlayedOrFadedInOverAPendingFadeOut_IsHeard()
+    {
+        Launch();
+        SoundManager sound = Find("Audio").GetComponent<SoundManager>();
+        AudioSource music = Find("Audio/Musics/BgMusic").GetComponent<AudioSource>();
+        Host.Wait(6);
+        sound.FadeMusic(SoundManager.BACKGROUND_MUSIC, 0.2f, false);
+        Host.Wait(1);
+        sound.FadeMusic(SoundManager.BACKGROUND_MUSIC, 0.2f, true);
+        Host.Wait(6);
+        Assert.Equal(1f, music.volume);
+        sound.FadeMusic(SoundManager.BACKGROUND_MUSIC, 0.2f, false);
+        Host.Wait(1);
+        sound.PlayMusic(SoundManager.BACKGROUND_MUSIC, true);
+        Host.Wait(1);
+        Assert.Equal(1f, music.volume);
+    }
+
+    [Fact]
     public void Labels_FollowTheSystemLanguage_EnglishForOthers()
     {
         CultureInfo.CurrentCulture = new CultureInfo("it-IT");
