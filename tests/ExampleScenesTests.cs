@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Xunit;
 
-/// <summary>Jobs 16 to 22: the UI Extensions examples, driven as a user would.</summary>
+/// <summary>The UI Extensions examples, driven as a user would.</summary>
 public class ExampleScenesTests
 {
     static T Get<T>(string path) => GameObject.Find(path).GetComponent<T>();
