@@ -17,7 +17,7 @@ public class AdsManager : MonoBehaviour
     bool interstitialFailedToLoad;
     public event Action OnRewardVideoRewarded;
 
-    public bool FirstIntersitialTimerAlreadySet { get; private set; }
+    public bool FirstInterstitialTimerAlreadySet { get; private set; }
 
     public void Start()
     {
@@ -224,7 +224,7 @@ public class AdsManager : MonoBehaviour
     /// </summary>
     public void SetFirstInterstitialTimer()
     {
-        FirstIntersitialTimerAlreadySet = true;
+        FirstInterstitialTimerAlreadySet = true;
         previousInterstitialTime = Time.time;
     }
 }

@@ -43,7 +43,7 @@ public class CharactersShop : MonoBehaviour
 
     public const string SELECTED_CHAR_ID_KEY = "selected_character_id";
     public const string ALREADY_OPENED_ONCE = "shop_already_opened";
-    private const string CHARATCTER_PREF_KEY_START = "character_";
+    private const string CHARACTER_PREF_KEY_START = "character_";
 
     int _currentItemIndex;
     int _selectedCharIndex;
@@ -83,7 +83,7 @@ public class CharactersShop : MonoBehaviour
             // "character_<id>" key is saved as false.
             if (!list[i].unlockedFromStart)
             {
-                string charIdKey = CHARATCTER_PREF_KEY_START + list[i].id;
+                string charIdKey = CHARACTER_PREF_KEY_START + list[i].id;
                 shopItems[i].isLocked = PrefController.GetBool(charIdKey, true);
             }
             else
@@ -181,7 +181,7 @@ public class CharactersShop : MonoBehaviour
         collectiblesAmount.IncrementAmount(-(int)shopItems[_currentItemIndex].cost);
 
         // false means unlocked, matching the default of true read in Init.
-        PrefController.SetBool(CHARATCTER_PREF_KEY_START + shopItems[_currentItemIndex].id, false, false);
+        PrefController.SetBool(CHARACTER_PREF_KEY_START + shopItems[_currentItemIndex].id, false, false);
         shopItems[_currentItemIndex].isLocked = false;
 
         HideConfirmationWindow();

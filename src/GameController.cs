@@ -61,7 +61,7 @@ public class GameController : MonoBehaviour {
     private float petSoundTimer;
 
     private Transform platformsParent;
-    private Transform enviromentParent;
+    private Transform environmentParent;
 
     private bool playStartAnimation;
     private Vector3 playerOldPosition;
@@ -173,7 +173,7 @@ public class GameController : MonoBehaviour {
         playerController = charactersPool.UseCharacter(charactersShop.SelectedCharacterId);
 
         platformsParent = GameObject.Find("Platforms").transform;
-        enviromentParent = GameObject.Find("Environment").transform;
+        environmentParent = GameObject.Find("Environment").transform;
 
         newPlatformsPositions = new Vector3[3];
 
@@ -343,7 +343,7 @@ public class GameController : MonoBehaviour {
         playerController.transform.position = playerOldPosition;
         playerStartAnimationBegin = true;
 
-        if (!adsManagerScript.FirstIntersitialTimerAlreadySet) {
+        if (!adsManagerScript.FirstInterstitialTimerAlreadySet) {
             adsManagerScript.SetFirstInterstitialTimer();
         }
     }
@@ -360,7 +360,7 @@ public class GameController : MonoBehaviour {
             environmentElements[(int) environmentElementsPositions][i].renderer =
                 environmentElements[(int) environmentElementsPositions][i].transform.GetComponent<Renderer>();
 
-            environmentElements[(int) environmentElementsPositions][i].transform.parent = enviromentParent;
+            environmentElements[(int) environmentElementsPositions][i].transform.parent = environmentParent;
         }
     }
 

@@ -13,7 +13,7 @@ public class Splash : MonoBehaviour {
 
 	Image[] splashImages;
 	Color   effectColor;
-	Color   effectColorNoAlfa;
+	Color   effectColorNoAlpha;
 
 	void OnEnable() {
 		splashImages = GetComponentsInChildren<Image>();
@@ -21,8 +21,8 @@ public class Splash : MonoBehaviour {
 		effectPanel      = GameObject.Find("EffectPanel");
 		effectPanelImage = effectPanel.GetComponent<Image>();
 
-		effectColor       = new Color(0, 0, 0, 1f);
-		effectColorNoAlfa = new Color(0, 0, 0, 0);
+		effectColor        = new Color(0, 0, 0, 1f);
+		effectColorNoAlpha = new Color(0, 0, 0, 0);
 
 		StartCoroutine(StartEffect());
 	}
@@ -58,11 +58,11 @@ public class Splash : MonoBehaviour {
 			yield return new WaitForEndOfFrame();
 		}
 
-		effectPanelImage.color = effectColorNoAlfa;
+		effectPanelImage.color = effectColorNoAlpha;
 	}
 
 	IEnumerator FadeInEffect() {
-		effectPanelImage.color = effectColorNoAlfa;
+		effectPanelImage.color = effectColorNoAlpha;
 
 		while (effectPanelImage.color.a <= 1f) {
 			effectPanelImage.color = new Color(effectPanelImage.color.r, effectPanelImage.color.b,
