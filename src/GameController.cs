@@ -277,11 +277,11 @@ public class GameController : MonoBehaviour {
     /// at 1000,1000,1000.
     /// </summary>
     private void SetStartAnimation() {
-        float deadCenter = -14f;
+        float hiddenPlatformsY = -14f;
         for (int i = 0; i < shownPlatformsIndex.Length; i++) {
             newPlatformsPositions[i] = platforms[shownPlatformsIndex[i]].position;
             platforms[shownPlatformsIndex[i]].position =
-                new Vector2(platforms[shownPlatformsIndex[i]].position.x, deadCenter);
+                new Vector2(platforms[shownPlatformsIndex[i]].position.x, hiddenPlatformsY);
         }
 
         mainCamera.orthographicSize = 1.5f;

@@ -36,14 +36,14 @@ public class ScaleAnimation : MonoBehaviour
 
     private Vector3 CalculateScale()
     {
-        float delta = Mathf.Sin(Time.time * speed);
+        float factor = Mathf.Sin(Time.time * speed);
 
         if (onlyPositiveValue)
         {
-            delta *= delta;
+            factor *= factor;
         }
 
         // Example: delta 0.1 and scale 1 give 0.9–1.1, or 1.0–1.1 with onlyPositiveValue.
-        return originalScale + Vector3.one * this.delta * delta;
+        return originalScale + Vector3.one * delta * factor;
     }
 }

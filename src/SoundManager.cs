@@ -150,8 +150,8 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	private void ChangeMusicVolume() {
-		foreach (KeyValuePair <string, AudioSource> sound in musicContainer) {
-			sound.Value.mute = audioCurrValue;
+		foreach (KeyValuePair <string, AudioSource> music in musicContainer) {
+			music.Value.mute = audioCurrValue;
 		}
 	}
 
