@@ -789,7 +789,7 @@ public class GameController : MonoBehaviour {
             // A collectible that is still visible is sent off toward a point above the screen,
             // over the current platform.
             if (collectible.IsVisible(screenXLimit)) {
-                collectible.StartToDisappear(new Vector2(platforms[shownPlatformsIndex[1]].transform.position.x,
+                collectible.StartToDisappear(new Vector2(platforms[shownPlatformsIndex[1]].position.x,
                     mainCamera.orthographicSize + 2f));
             }
 
@@ -1084,8 +1084,8 @@ public class GameController : MonoBehaviour {
 
     private void SpawnCollectible() {
         int last = shownPlatformsIndex[2];
-        Vector2 spawnPos = new Vector2(platforms[last].transform.position.x, platformsRenderers[last].bounds.max.y);
-        collectible.SpawnInPositionAsChild(spawnPos, platforms[last].transform);
+        Vector2 spawnPos = new Vector2(platforms[last].position.x, platformsRenderers[last].bounds.max.y);
+        collectible.SpawnInPositionAsChild(spawnPos, platforms[last]);
 
         nextSpawn += Random.Range(10, 20);
     }

@@ -11,23 +11,22 @@ public class InputController
     private bool _inputDown;
     private bool _inputUp;
     private bool _inputOnGUI;
-    private int _device;
+    private Devices _device;
 
     public InputController(Devices device)
     {
-        _device = (int)device;
+        _device = device;
     }
 
     public void CheckForInput()
     {
         switch(_device)
         {
-            // The device is kept as an int cast from the enum, so the default branch is reached
-            // only by an out-of-range cast.
-            case (int)Devices.MOUSE:
+            // The default branch is reached only by a value cast from outside the enum.
+            case Devices.MOUSE:
                 CheckMouse();
                 break;
-            case (int)Devices.TOUCH:
+            case Devices.TOUCH:
                 CheckTouch();
                 break;
             default:
