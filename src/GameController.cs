@@ -136,7 +136,7 @@ public class GameController : MonoBehaviour {
     /// from the pool.
     /// </summary>
     private void OnNewCharacterSelected(uint id) {
-        PrefController.SetInt("selected_character_id", (int) charactersShop.SelectedCharacterId, true);
+        PrefController.SetInt(CharactersShop.SELECTED_CHAR_ID_KEY, (int) charactersShop.SelectedCharacterId, true);
 
         playerController = charactersPool.UseCharacter(id);
     }

@@ -116,10 +116,10 @@ public class GuiController : MonoBehaviour {
 
         // A rosette stays visible until its panel has been opened once. ShowShopPanel and
         // ShowNoAdsPanel save the flags that clear it.
-        bool openedOnce = PrefController.GetBool("shop_already_opened");
+        bool openedOnce = PrefController.GetBool(CharactersShop.ALREADY_OPENED_ONCE);
         shopNewRosette.SetActive(!openedOnce);
 
-        bool noAdsOpenedOnce = PrefController.GetBool("no_ads_already_opened");
+        bool noAdsOpenedOnce = PrefController.GetBool(NoAds.ALREADY_OPENED_ONCE);
         noAdsNewRosette.SetActive(!noAdsOpenedOnce);
     }
 
@@ -215,7 +215,7 @@ public class GuiController : MonoBehaviour {
 
     public void ShowShopPanel()
     {
-        PrefController.SetBool("shop_already_opened", true);
+        PrefController.SetBool(CharactersShop.ALREADY_OPENED_ONCE, true);
         shopNewRosette.SetActive(false);
 
         // The canvas is raised while the shop is open, and CloseShopPanel restores
@@ -232,7 +232,7 @@ public class GuiController : MonoBehaviour {
 
     public void ShowNoAdsPanel()
     {
-        PrefController.SetBool("no_ads_already_opened", true);
+        PrefController.SetBool(NoAds.ALREADY_OPENED_ONCE, true);
         noAdsNewRosette.SetActive(false);
 
         // Unlike the shop, the no-ads panel leaves the canvas sorting order unchanged.
