@@ -53,8 +53,8 @@ public class Splash : MonoBehaviour {
 		// Steps 0.05 alpha once per frame, so a fade lasts about 20 frames whatever the frame
 		// rate. The colour is then set exactly to remove float drift.
 		while (effectPanelImage.color.a >= 0) {
-			effectPanelImage.color = new Color(effectPanelImage.color.r, effectPanelImage.color.b,
-				effectPanelImage.color.g, effectPanelImage.color.a - 0.05f);
+			effectPanelImage.color = new Color(effectPanelImage.color.r, effectPanelImage.color.g,
+				effectPanelImage.color.b, effectPanelImage.color.a - 0.05f);
 			yield return new WaitForEndOfFrame();
 		}
 
@@ -65,8 +65,8 @@ public class Splash : MonoBehaviour {
 		effectPanelImage.color = effectColorNoAlpha;
 
 		while (effectPanelImage.color.a <= 1f) {
-			effectPanelImage.color = new Color(effectPanelImage.color.r, effectPanelImage.color.b,
-				effectPanelImage.color.g, effectPanelImage.color.a + 0.05f);
+			effectPanelImage.color = new Color(effectPanelImage.color.r, effectPanelImage.color.g,
+				effectPanelImage.color.b, effectPanelImage.color.a + 0.05f);
 			yield return new WaitForEndOfFrame();
 		}
 
